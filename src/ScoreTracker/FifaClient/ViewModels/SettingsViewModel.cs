@@ -1,0 +1,34 @@
+using GalaSoft.MvvmLight;
+using VelnoNor.FifaTracker;
+using VelnoNor.FifaTracker.Browser;
+using VelnoNor.FifaTracker.Utilities;
+
+namespace ScoreTracker.FifaClient.ViewModels
+{
+    /// <summary>
+    /// Radio-button bindings for the default console. Each setter ignores the value and always
+    /// selects its own console, so it relies on the control writing only true.
+    /// </summary>
+    public class SettingsViewModel : ViewModelBase
+    {
+        public bool IsXboxDefault
+        {
+            // Compares by Id and not by reference, so an equal console loaded from storage still
+            // matches.
+            get { return Model.AppSettings.PreferredConsole.Id == Consoles.XBox360.Id; }
+            set { Model.AppSettings.PreferredConsole = Consoles.XBox360; }
+        }
+
+        public bool IsPs3Default
+        {
+            get { return Model.AppSettings.PreferredConsole.Id == Consoles.Ps3.Id; }
+            set { Model.AppSettings.PreferredConsole = Consoles.Ps3; }
+        }
+        public bool IsPcDefault
+        {
+            get { return Model.AppSettings.PreferredConsole.Id == Consoles.PC.Id; }
+            set { Model.AppSettings.PreferredConsole = Consoles.PC; }
+        }
+
+    }
+}
