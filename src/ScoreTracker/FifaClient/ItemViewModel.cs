@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
-using VelnoNor.FifaTracker.FifaClient.ViewModels;
+using ScoreTracker.FifaClient.ViewModels;
 
 namespace ScoreTracker.FifaClient
 {

@@ -1,6 +1,5 @@
 using GalaSoft.MvvmLight;
 using VelnoNor.FifaTracker;
-using VelnoNor.FifaTracker.Browser;
 using VelnoNor.FifaTracker.Utilities;
 
 namespace ScoreTracker.FifaClient.ViewModels

@@ -7,9 +7,8 @@ using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using ScoreTracker.FifaClient;
-using ScoreTracker.FifaClient.Resources;
 using VelnoNor.FifaTracker.Client.ViewModel;
-using VelnoNor.FifaTracker.FifaClient.ViewModels;
+using ScoreTracker.FifaClient.ViewModels;
 using VelnoNor.FifaTracker.Utilities;
 
 namespace VelnoNor.FifaTracker.Client

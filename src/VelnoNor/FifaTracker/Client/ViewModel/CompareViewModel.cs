@@ -1,7 +1,7 @@
 using System;
 using VelnoNor.FifaTracker.Comparer;
 using VelnoNor.FifaTracker.Events;
-using VelnoNor.FifaTracker.FifaClient.ViewModels;
+using ScoreTracker.FifaClient.ViewModels;
 using VelnoNor.FifaTracker.Utilities;
 
 namespace VelnoNor.FifaTracker.Client.ViewModel

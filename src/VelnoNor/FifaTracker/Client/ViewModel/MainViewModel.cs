@@ -5,13 +5,11 @@ using System.Windows.Media.Imaging;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Phone.Tasks;
-using ScoreTracker.FifaClient.Events;
 using ScoreTracker.FifaClient.Helpers;
-using VelnoNor.FifaTracker.Client.Events;
 using VelnoNor.FifaTracker.Client.ViewModel;
 using VelnoNor.FifaTracker.Comparer;
 using VelnoNor.FifaTracker.Events;
-using VelnoNor.FifaTracker.FifaClient.ViewModels;
+using ScoreTracker.FifaClient.ViewModels;
 using VelnoNor.FifaTracker.Utilities;
 
 namespace VelnoNor.FifaTracker.Client.ViewModel
