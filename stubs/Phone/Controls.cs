@@ -13,24 +13,10 @@ namespace System.Windows.Controls
 
     public class SelectionChangedEventArgs : RoutedEventArgs
     {
-        public SelectionChangedEventArgs(IList removedItems, IList addedItems)
-        {
-            RemovedItems = removedItems;
-            AddedItems = addedItems;
-        }
-
-        public IList AddedItems { get; private set; }
-        public IList RemovedItems { get; private set; }
+        public IList AddedItems { get; internal set; }
     }
 
-    public enum Orientation { Vertical, Horizontal }
-
-    public class StackPanel : FrameworkElement
-    {
-        public Orientation Orientation { get; set; }
-    }
-
-    public class Grid : FrameworkElement { }
+    public class StackPanel : FrameworkElement { }
 
     public class TextBlock : FrameworkElement
     {
@@ -144,9 +130,8 @@ namespace System.Windows.Controls
 
         internal void Select(object item)
         {
-            var removed = SelectedItem == null ? new List<object>() : new List<object> { SelectedItem };
             SelectedItem = item;
-            SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(removed, new List<object> { item }));
+            SelectionChanged?.Invoke(this, new SelectionChangedEventArgs { AddedItems = new List<object> { item } });
         }
     }
 
@@ -163,29 +148,20 @@ namespace System.Windows.Controls
 
 namespace System.Windows.Navigation
 {
-    public enum NavigationMode { New, Back }
-
     public delegate void NavigatedEventHandler(object sender, NavigationEventArgs e);
     public delegate void NavigationFailedEventHandler(object sender, NavigationFailedEventArgs e);
 
     public class NavigationEventArgs : EventArgs
     {
         public Uri Uri { get; internal set; }
-        public object Content { get; internal set; }
-        public NavigationMode NavigationMode { get; internal set; }
     }
 
-    public class NavigatingCancelEventArgs : EventArgs
-    {
-        public Uri Uri { get; internal set; }
-        public bool Cancel { get; set; }
-    }
+    public class NavigatingCancelEventArgs : EventArgs { }
 
     public class NavigationFailedEventArgs : EventArgs
     {
         public Uri Uri { get; internal set; }
         public Exception Exception { get; internal set; }
-        public bool Handled { get; set; }
     }
 
     public sealed class NavigationContext
@@ -211,14 +187,13 @@ namespace System.Windows.Navigation
 
 namespace System.Windows.Input
 {
-    public enum Key { None, Back, Enter, Space }
+    public enum Key { Enter }
 
     public delegate void KeyEventHandler(object sender, KeyEventArgs e);
 
     public class KeyEventArgs : RoutedEventArgs
     {
         public Key Key { get; internal set; }
-        public bool Handled { get; set; }
     }
 }
 
@@ -230,17 +205,13 @@ namespace System.Windows.Media
     {
         public string Color { get; set; }
     }
-
-    public class ImageSource { }
 }
 
 namespace System.Windows.Media.Imaging
 {
     /// <summary>A picture by address; the stand-in keeps the address and downloads nothing.</summary>
-    public class BitmapImage : ImageSource
+    public class BitmapImage
     {
-        public BitmapImage() { }
-
         public BitmapImage(Uri uriSource)
         {
             UriSource = uriSource;

@@ -27,7 +27,6 @@ namespace PhoneEmulator
         {
             _assembly = assembly;
             _manifest = XElement.Load(Path.Combine(Path.GetDirectoryName(assembly.Location), "Properties", "WMAppManifest.xml"));
-            SynchronizationContext.SetSynchronizationContext(Dispatcher.Instance);
             Do(() => Activator.CreateInstance(assembly.GetTypes().First(t => t.IsSubclassOf(typeof(Application)))));
             Do(PhoneApplicationService.Current.RaiseLaunching);
             Go("/" + Task("DefaultTask").Attribute("NavigationPage").Value);
@@ -75,27 +74,31 @@ namespace PhoneEmulator
         {
             var words = line.Trim().Split(' ', 2);
             var rest = words.Length > 1 ? words[1].Trim() : "";
-            var last = rest.LastIndexOf(' ');
-            int item;
+            var parts = rest.Split(' ', 2);
+            var hash = rest.LastIndexOf('#');
             switch (words[0])
             {
                 case "tap":
                 case "check":
-                    if (int.TryParse(rest, out item))
-                        Tap(null, item);
-                    else if (last > 0 && int.TryParse(rest.Substring(last + 1), out item))
-                        Tap(rest.Substring(0, last), item);
-                    else
+                    if (hash < 0)
                         Tap(rest);
+                    else
+                        Tap(hash > 0 ? rest.Substring(0, hash).Trim() : null, int.Parse(rest.Substring(hash + 1)));
                     return true;
                 case "type":
-                    Type(last < 0 ? rest : rest.Split(' ', 2)[0], last < 0 ? "" : rest.Split(' ', 2)[1]);
+                    Do(() => ((TextBox)Page.FindName(parts[0])).Text = parts.Length > 1 ? parts[1] : "");
                     return true;
                 case "key":
-                    Key((Key)Enum.Parse(typeof(Key), rest, true));
+                    Do(() => Page.RaiseKeyDown(new KeyEventArgs { Key = Enum.Parse<Key>(rest, true) }));
                     return true;
                 case "back":
-                    return Back();
+                    if (PhoneApplicationFrame.Current.BackStack.Count == 0)
+                    {
+                        Close();
+                        return false;
+                    }
+                    Do(PhoneApplicationFrame.Current.GoBack);
+                    return true;
                 case "go":
                     Go(rest);
                     return true;
@@ -103,44 +106,26 @@ namespace PhoneEmulator
                     RunAgent();
                     return true;
                 case "deactivate":
-                    Deactivate();
+                    Do(PhoneApplicationService.Current.RaiseDeactivated);
+                    Print("app deactivated");
+                    Do(PhoneApplicationService.Current.RaiseActivated);
+                    Print("app activated");
                     return true;
                 default:
-                    throw new ArgumentException("commands: tap TEXT [N] | tap N | check TEXT | type NAME TEXT | key KEY | back | go URI | agent | deactivate");
+                    throw new ArgumentException("commands: tap TEXT [#N] | tap #N | check TEXT | type NAME TEXT | key KEY | back | go URI | agent | deactivate");
             }
         }
 
-        public void Go(string uri)
+        private void Go(string uri)
         {
             Do(() => PhoneApplicationFrame.Current.Navigate(new Uri(uri, UriKind.Relative)));
-        }
-
-        public bool Back()
-        {
-            if (PhoneApplicationFrame.Current.BackStack.Count == 0)
-            {
-                Close();
-                return false;
-            }
-            Do(PhoneApplicationFrame.Current.GoBack);
-            return true;
-        }
-
-        public void Type(string name, string text)
-        {
-            Do(() => ((TextBox)Page.FindName(name)).Text = text);
-        }
-
-        public void Key(Key key)
-        {
-            Do(() => Page.RaiseKeyDown(new KeyEventArgs { Key = key }));
         }
 
         /// <summary>
         /// Taps what shows label: a button, menu item, radio button or application bar button, in
         /// list item number item when one is given. A number alone selects that list item.
         /// </summary>
-        public void Tap(string label, int item = 0)
+        private void Tap(string label, int item = 0)
         {
             var scope = item > 0 ? Items()[item - 1] : Page;
             if (label == null)
@@ -156,7 +141,7 @@ namespace PhoneEmulator
                 Do(Page.ApplicationBar.Buttons.OfType<ApplicationBarIconButton>().First(b => b.Text == label).OnClick);
         }
 
-        public void RunAgent()
+        private void RunAgent()
         {
             var task = ScheduledActionService.Actions.OfType<ScheduledTask>().FirstOrDefault();
             if (task == null)
@@ -167,14 +152,6 @@ namespace PhoneEmulator
             var agent = (ScheduledTaskAgent)Activator.CreateInstance(_assembly.GetType(Task("BackgroundServiceAgent").Attribute("Type").Value, true));
             Do(() => agent.Invoke(task));
             Print(agent.Completed ? "agent: complete" : "agent: did not complete");
-        }
-
-        public void Deactivate()
-        {
-            Do(PhoneApplicationService.Current.RaiseDeactivated);
-            Print("app deactivated");
-            Do(PhoneApplicationService.Current.RaiseActivated);
-            Print("app activated");
         }
 
         public void Close()
@@ -231,6 +208,7 @@ namespace PhoneEmulator
         /// <summary>Runs a user's action on the UI thread, then lets layout and pending answers finish.</summary>
         private void Do(Action action)
         {
+            SynchronizationContext.SetSynchronizationContext(Dispatcher.Instance);
             Dispatcher.Run(action);
             if (PhoneApplicationFrame.Current?.Page != null)
                 Dispatcher.Run(Page.RaiseLayoutUpdated);

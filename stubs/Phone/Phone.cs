@@ -61,23 +61,23 @@ namespace Microsoft.Phone.Controls
             };
             if (Page != null)
             {
-                Page.NavigatingFrom(new NavigatingCancelEventArgs { Uri = source });
+                Page.NavigatingFrom(new NavigatingCancelEventArgs());
                 BackStack.Push(Page);
             }
-            Show(page, source, NavigationMode.New);
+            Show(page, source);
             return true;
         }
 
         public void GoBack()
         {
             Page.NavigatingFrom(new NavigatingCancelEventArgs());
-            Show(BackStack.Pop(), null, NavigationMode.Back);
+            Show(BackStack.Pop(), null);
         }
 
-        private void Show(PhoneApplicationPage page, Uri uri, NavigationMode mode)
+        private void Show(PhoneApplicationPage page, Uri uri)
         {
             Content = page;
-            var args = new NavigationEventArgs { Uri = uri, Content = page, NavigationMode = mode };
+            var args = new NavigationEventArgs { Uri = uri };
             page.NavigatedTo(args);
             Navigated?.Invoke(this, args);
             page.RaiseLoaded();
@@ -135,7 +135,6 @@ namespace Microsoft.Phone.Shell
     public class ApplicationBarIconButton
     {
         public string Text { get; set; }
-        public bool IsEnabled { get; set; } = true;
         public event EventHandler Click;
 
         internal void OnClick() { Click?.Invoke(this, EventArgs.Empty); }

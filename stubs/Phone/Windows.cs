@@ -183,9 +183,9 @@ namespace System.Windows
         }
     }
 
-    public enum MessageBoxButton { OK, OKCancel }
+    public enum MessageBoxButton { OK }
 
-    public enum MessageBoxResult { None, OK, Cancel }
+    public enum MessageBoxResult { OK }
 
     public static class MessageBox
     {
