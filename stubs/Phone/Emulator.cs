@@ -134,11 +134,12 @@ namespace PhoneEmulator
                 return;
             }
             var button = new[] { scope }.Concat(scope.Descendants()).OfType<ButtonBase>()
-                .FirstOrDefault(b => b.Name == label || Text(b).Trim('[', ']', '(', ')', 'o', 'x', ' ') == label);
+                .FirstOrDefault(b => b.Name == label || (b is MenuItem ? ((MenuItem)b).Header : b.Content)?.ToString() == label);
             if (button != null && button.IsEnabled)
                 Do(button.OnClick);
             else if (button == null)
-                Do(Page.ApplicationBar.Buttons.OfType<ApplicationBarIconButton>().First(b => b.Text == label).OnClick);
+                Do((Page.ApplicationBar?.Buttons.OfType<ApplicationBarIconButton>().FirstOrDefault(b => b.Text == label)
+                    ?? throw new ArgumentException("nothing to tap shows " + label)).OnClick);
         }
 
         private void RunAgent()
