@@ -264,6 +264,16 @@ namespace FifaTracker.Tests
         }
 
         [Fact]
+        public void LookupTakesTrackedPlayersBeforeRecentOnes()
+        {
+            var tracked = new Player { Handle = "NetBuster", Console = Consoles.Ps3 };
+            PlayerService.Instance.Add(tracked);
+            DataModel.Current.RecentlyViewedPlayers.Add(new Player { Handle = "NetBuster", Console = Consoles.Ps3 });
+            Assert.Same(tracked, PlayerService.Instance.GetAllPlayers().Single());
+            Assert.Same(tracked, PlayerService.Instance.GetPlayer("NetBuster"));
+        }
+
+        [Fact]
         public void ResultColours()
         {
             var converter = new ResultToColorConverter();
