@@ -73,12 +73,6 @@ namespace System.Windows.Controls
             get { return _isChecked; }
             set { _isChecked = value; Changed("IsChecked"); }
         }
-
-        internal override void OnClick()
-        {
-            IsChecked = IsChecked != true;
-            base.OnClick();
-        }
     }
 
     public class CheckBox : ToggleButton { }
@@ -119,7 +113,7 @@ namespace System.Windows.Controls
         {
             Children.Clear();
             foreach (var item in _itemsSource ?? new object[0])
-                Add(ItemTemplate != null ? ItemTemplate.LoadContent(item) : new TextBlock { Text = item.ToString(), DataContext = item });
+                Add(ItemTemplate.LoadContent(item));
         }
     }
 

@@ -23,7 +23,7 @@ namespace VelnoNor.FifaTracker.Utilities
                 return;
             }
             Messenger.Default.Register<StatsRetrievedEvent>(this, StatsRetrieved);
-            foreach (var player in _players.ToList())
+            foreach (var player in _players)
                 player.Refresh(false);
         }
 
