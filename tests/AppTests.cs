@@ -75,9 +75,9 @@ namespace FifaTracker.Tests
         }
 
         /// <summary>Runs a second emulator process on the given storage, fed the commands on standard input.</summary>
-        protected static string RunProcess(string storage, string input)
+        protected static string RunProcess(string storage, string input, string arguments = "")
         {
-            var start = new ProcessStartInfo("dotnet", "Phone.dll FifaTracker.dll") { RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = AppContext.BaseDirectory };
+            var start = new ProcessStartInfo("dotnet", "Phone.dll FifaTracker.dll " + arguments) { RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = AppContext.BaseDirectory };
             start.Environment["XDG_DATA_HOME"] = storage;
             start.Environment["http_proxy"] = Proxy;
             using (var process = Process.Start(start))
@@ -184,6 +184,7 @@ namespace FifaTracker.Tests
             Assert.Contains("Lost [ ] 1 [ ] 1", screen);
             Assert.Contains("Points [ ] 4 [x] 6", screen);
             Assert.Contains("Shots against [ ] 6.8 [x] 5.4", screen);
+            Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => Run("go /Views/CompareView.xaml"));
         }
 
         [Fact]
@@ -237,6 +238,7 @@ namespace FifaTracker.Tests
             var output = RunProcess(storage, "");
             Assert.Contains("1. [NetBuster] 1710 points", output);
             Assert.Contains("2. [NetBuster] PS3", output);
+            Assert.Contains("1. D Manchester United 2 2 Liverpool KingKenny", RunProcess(storage, "go /Views/DetailsPage.xaml?playerHandle=NetBuster&console=ps3\n", "activated"));
         }
     }
 

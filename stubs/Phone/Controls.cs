@@ -82,9 +82,9 @@ namespace System.Windows.Controls
     {
         internal override void OnClick()
         {
+            IsChecked = true;
             foreach (var other in Parent.Children.OfType<RadioButton>().Where(r => r != this))
                 other.IsChecked = false;
-            IsChecked = true;
         }
     }
 

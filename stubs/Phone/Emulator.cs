@@ -23,18 +23,19 @@ namespace PhoneEmulator
         private readonly XElement _manifest;
         private readonly Assembly _assembly;
 
-        private Emulator(Assembly assembly)
+        /// <summary>Starts the app, or when activated brings it back in a new process after it was tombstoned.</summary>
+        private Emulator(Assembly assembly, bool activated)
         {
             _assembly = assembly;
             _manifest = XElement.Load(Path.Combine(Path.GetDirectoryName(assembly.Location), "Properties", "WMAppManifest.xml"));
             Do(() => Activator.CreateInstance(assembly.GetTypes().First(t => t.IsSubclassOf(typeof(Application)))));
-            Do(PhoneApplicationService.Current.RaiseLaunching);
+            Do(activated ? PhoneApplicationService.Current.RaiseActivated : PhoneApplicationService.Current.RaiseLaunching);
             Go("/" + Task("DefaultTask").Attribute("NavigationPage").Value);
         }
 
-        public static Emulator Launch(Assembly app)
+        public static Emulator Launch(Assembly app, bool activated = false)
         {
-            return new Emulator(app);
+            return new Emulator(app, activated);
         }
 
         public static void Print(string text)
@@ -47,7 +48,7 @@ namespace PhoneEmulator
 
         public static void Main(string[] args)
         {
-            var emulator = Launch(Assembly.LoadFrom(Path.GetFullPath(args[0])));
+            var emulator = Launch(Assembly.LoadFrom(Path.GetFullPath(args[0])), args.Contains("activated"));
             Print(emulator.Screen());
             string line;
             while ((line = System.Console.ReadLine()) != null)

@@ -5,8 +5,8 @@ using VelnoNor.FifaTracker.Utilities;
 namespace ScoreTracker.FifaClient.ViewModels
 {
     /// <summary>
-    /// Radio-button bindings for the default console. Each setter ignores the value and always
-    /// selects its own console, so it relies on the control writing only true.
+    /// Radio-button bindings for the default console. Each setter selects its own console when
+    /// checked and ignores the false written when another button is checked.
     /// </summary>
     public class SettingsViewModel : ViewModelBase
     {
@@ -15,18 +15,18 @@ namespace ScoreTracker.FifaClient.ViewModels
             // Compares by Id and not by reference, so an equal console loaded from storage still
             // matches.
             get { return Model.AppSettings.PreferredConsole.Id == Consoles.XBox360.Id; }
-            set { Model.AppSettings.PreferredConsole = Consoles.XBox360; }
+            set { if (value) Model.AppSettings.PreferredConsole = Consoles.XBox360; }
         }
 
         public bool IsPs3Default
         {
             get { return Model.AppSettings.PreferredConsole.Id == Consoles.Ps3.Id; }
-            set { Model.AppSettings.PreferredConsole = Consoles.Ps3; }
+            set { if (value) Model.AppSettings.PreferredConsole = Consoles.Ps3; }
         }
         public bool IsPcDefault
         {
             get { return Model.AppSettings.PreferredConsole.Id == Consoles.PC.Id; }
-            set { Model.AppSettings.PreferredConsole = Consoles.PC; }
+            set { if (value) Model.AppSettings.PreferredConsole = Consoles.PC; }
         }
 
     }

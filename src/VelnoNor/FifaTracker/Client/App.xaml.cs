@@ -77,6 +77,8 @@ namespace VelnoNor.FifaTracker.Client
         // This code will not execute when the application is first launched
         private void Application_Activated(object sender, ActivatedEventArgs e)
         {
+            // A tombstoned app comes back in a new process, so the team names load again.
+            TeamNames.Initialize("Data/FifaTeamNames.txt");
         }
 
         // Code to execute when the application is deactivated (sent to background)
@@ -112,9 +114,12 @@ namespace VelnoNor.FifaTracker.Client
         // Code to execute on Unhandled Exceptions
         private void Application_UnhandledException(object sender, ApplicationUnhandledExceptionEventArgs e)
         {
-            // Every unhandled exception is marked handled, so the app keeps running and nothing is
-            // reported to the user.
-            e.Handled = true;
+            // Left unhandled, so the error is reported and the app stops instead of running on broken.
+            if (Debugger.IsAttached)
+            {
+                // An unhandled exception has occurred; break into the debugger
+                Debugger.Break();
+            }
         }
 
         #region Phone application initialization

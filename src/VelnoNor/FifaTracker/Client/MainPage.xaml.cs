@@ -74,7 +74,7 @@ namespace VelnoNor.FifaTracker.Client
 		private void PlayerDetailsClick(object sender, RoutedEventArgs e)
 		{
 			var player = (sender as FrameworkElement).DataContext as Player;
-			NavigationService.Navigate(new Uri("/Views/DetailsPage.xaml?playerHandle=" + player.Handle, UriKind.Relative));
+			NavigationService.Navigate(new Uri("/Views/DetailsPage.xaml?playerHandle=" + Uri.EscapeDataString(player.Handle), UriKind.Relative));
 		}
 
 		private void RemovePlayer(object sender, RoutedEventArgs e)
@@ -104,7 +104,7 @@ namespace VelnoNor.FifaTracker.Client
 		private void ComparePlayer(object sender, EventArgs e)
 		{
 			var player = (sender as FrameworkElement).DataContext as Player;
-			NavigationService.Navigate(new Uri("/Views/PlayerPickerView.xaml?player1="+player.Handle, UriKind.RelativeOrAbsolute));
+			NavigationService.Navigate(new Uri("/Views/PlayerPickerView.xaml?player1="+Uri.EscapeDataString(player.Handle), UriKind.RelativeOrAbsolute));
 		}
 
 		private void RefreshRanking(object sender, RoutedEventArgs e)

@@ -19,7 +19,7 @@ namespace VelnoNor.FifaTracker.Utilities
 
         public static Uri GetPlayerUri(Player player)
         {
-            return new Uri("/Views/DetailsPage.xaml?playerHandle=" + player.Handle + "&console=" + player.Console.Id, UriKind.Relative);
+            return new Uri("/Views/DetailsPage.xaml?playerHandle=" + Uri.EscapeDataString(player.Handle) + "&console=" + player.Console.Id, UriKind.Relative);
         }
 
         public static StandardTileData CreateTileData(Player player)

@@ -78,8 +78,8 @@ namespace VelnoNor.FifaTracker.Client.Views
                 return;
             }
 
-            // The handle goes into the query string as typed, without escaping.
-            this.NavigationService.Navigate(new Uri("/Views/DetailsPage.xaml?playerHandle=" + handle + "&console=" + console.Id, UriKind.Relative));
+            // The handle is escaped so that characters such as & or # stay part of it.
+            this.NavigationService.Navigate(new Uri("/Views/DetailsPage.xaml?playerHandle=" + Uri.EscapeDataString(handle) + "&console=" + console.Id, UriKind.Relative));
         }
     }
 }

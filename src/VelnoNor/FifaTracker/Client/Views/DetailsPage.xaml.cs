@@ -89,7 +89,7 @@ namespace VelnoNor.FifaTracker.Client.Views
 			var handle = result.OpponentTeam.Handle;
 			// The opponent is opened on this player's console, because the same handle may exist
 			// on another console.
-			NavigationService.Navigate(new Uri("/Views/DetailsPage.xaml?playerHandle="+handle+"&console="+player.Console.Id, UriKind.Relative));
+			NavigationService.Navigate(new Uri("/Views/DetailsPage.xaml?playerHandle="+Uri.EscapeDataString(handle)+"&console="+player.Console.Id, UriKind.Relative));
 		}
 
 		private void AddPlayerClick(object sender, System.EventArgs e)
@@ -121,7 +121,7 @@ namespace VelnoNor.FifaTracker.Client.Views
 		private void ComparePlayer(object sender, System.EventArgs e)
 		{
 			var player = ((PlayerViewModel)DataContext).Player;
-			NavigationService.Navigate(new Uri("/Views/PlayerPickerView.xaml?player1=" + player.Handle, UriKind.RelativeOrAbsolute));
+			NavigationService.Navigate(new Uri("/Views/PlayerPickerView.xaml?player1=" + Uri.EscapeDataString(player.Handle), UriKind.RelativeOrAbsolute));
 		}
 	}
 }

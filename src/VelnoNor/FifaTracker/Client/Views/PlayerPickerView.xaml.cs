@@ -30,7 +30,7 @@ namespace VelnoNor.FifaTracker.Client.Views
 			var player2 = playerList.SelectedItem as Player;
 			if(player2 != null)
 			{
-				NavigationService.Navigate(new System.Uri("/Views/CompareView.xaml?player1="+viewModel.Player1+"&player2="+player2.Handle, System.UriKind.Relative));
+				NavigationService.Navigate(new System.Uri("/Views/CompareView.xaml?player1="+System.Uri.EscapeDataString(viewModel.Player1)+"&player2="+System.Uri.EscapeDataString(player2.Handle), System.UriKind.Relative));
 			}
 		}
 
