@@ -23,6 +23,9 @@ namespace VelnoNor.FifaTracker
             var client = new WebClient();
             client.DownloadStringCompleted += (sender, e) =>
             {
+                // Offline the news stays empty.
+                if (e.Error != null)
+                    return;
                 var items = XDocument.Parse(e.Result).Descendants("item")
                     .Select(i => new FeedItem { Title = (string)i.Element("title"), Link = (string)i.Element("link") });
                 Messenger.Default.Send(new FeedRetrievedEvent { FeedItems = items.ToList() });

@@ -32,10 +32,11 @@ namespace VelnoNor.FifaTracker
             client.DownloadStringCompleted += (sender, e) =>
             {
                 var response = e.Error is WebException ? ((WebException)e.Error).Response as HttpWebResponse : null;
-                if (response != null && response.StatusCode == HttpStatusCode.NotFound)
+                if (e.Error != null)
                 {
                     // Both requests fail for an unknown player; only the stats request reports it.
-                    if (typeof(T) == typeof(PlayerStats))
+                    // Offline nothing is sent.
+                    if (typeof(T) == typeof(PlayerStats) && response != null && response.StatusCode == HttpStatusCode.NotFound)
                         Messenger.Default.Send(new PlayerNotFoundEvent { Handle = handle });
                     return;
                 }
