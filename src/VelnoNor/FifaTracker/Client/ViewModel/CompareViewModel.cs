@@ -141,8 +141,8 @@ namespace VelnoNor.FifaTracker.Client.ViewModel
             {
                 Attribute = "Drawn"
             };
-            draw.Player1.Value = (float)player1.GamesDrawn;
-            draw.Player2.Value = (float)player2.GamesDrawn;
+            draw.Player1.Value = player1.GamesDrawn;
+            draw.Player2.Value = player2.GamesDrawn;
             draw.Player1.IsBetter = draw.Player1.Value > draw.Player2.Value;
             draw.Player2.IsBetter = draw.Player2.Value > draw.Player1.Value;
 
@@ -159,8 +159,8 @@ namespace VelnoNor.FifaTracker.Client.ViewModel
             {
                 Attribute = "Lost"
             };
-            lost.Player1.Value = (float)player1.GamesLost;
-            lost.Player2.Value = (float)player2.GamesLost;
+            lost.Player1.Value = player1.GamesLost;
+            lost.Player2.Value = player2.GamesLost;
             // The lower count wins here. For example 5 losses against 8 marks Player1.
             lost.Player1.IsBetter = lost.Player1.Value < lost.Player2.Value;
             lost.Player2.IsBetter = lost.Player2.Value < lost.Player1.Value;
