@@ -67,8 +67,7 @@ namespace VelnoNor.FifaTracker.Client
 
 		private void DeletePlayerClick(object sender, RoutedEventArgs e)
 		{
-			object dataContex = ((MenuItem) sender).CommandParameter;
-			PlayerService.Instance.Delete((Player)dataContex);
+			PlayerService.Instance.Delete((Player)((MenuItem) sender).CommandParameter);
 		}
 
 		private void PlayerDetailsClick(object sender, RoutedEventArgs e)

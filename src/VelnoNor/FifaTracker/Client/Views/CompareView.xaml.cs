@@ -14,7 +14,7 @@ namespace VelnoNor.FifaTracker.Client.Views
 		protected override void OnNavigatedTo(NavigationEventArgs e)
 		{
 			// Both handles are required; a missing key throws when the indexer is read.
-			var id1 = NavigationContext.QueryString["player1"];;
+			var id1 = NavigationContext.QueryString["player1"];
 			var id2 = NavigationContext.QueryString["player2"];
 
 			var player1 = PlayerService.Instance.GetPlayer(id1);
