@@ -89,7 +89,7 @@ namespace FifaTracker.Tests
         }
     }
 
-    public class JobTests : PhoneTest
+    public class FeatureTests : PhoneTest
     {
         [Fact]
         public void StartShowsRankingRecentPlayersAndNews()
